@@ -1,0 +1,14 @@
+namespace Miracle_Of_Life
+{
+    static class Program
+    {
+        static void Main(string[] args)
+        {
+            // The using block disposes the game and its graphics resources when Run returns.
+            using (Game1 game = new Game1())
+            {
+                game.Run();
+            }
+        }
+    }
+}
