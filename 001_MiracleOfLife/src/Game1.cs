@@ -1532,6 +1532,14 @@ namespace Miracle_Of_Life
                 B_Pressed = true;
             }
         }
+        void Highscores_Init()
+        {
+            for (int i = 0; i < Highscore.Score.Length; i++)
+            {
+                Highscore.Display[i] = Highscore.Score[i].Score1.ToString();
+                Highscore.Scale[i] = 0.75f;
+            }
+        }
 
         #endregion
 

@@ -5,7 +5,7 @@ namespace Miracle_Of_Life
     {
         static void Main(string[] args)
         {
-            using (MiracleOfLifeGame game = new MiracleOfLifeGame())
+            using (Game1 game = new Game1())
             {
                 game.Run();
             }
