@@ -493,6 +493,8 @@ namespace Miracle_Of_Life
                         //Handle Buttons
                         if (Control.Buttons.B == ButtonState.Released)
                             B_Pressed = false;
+                        if (Control.Buttons.X == ButtonState.Released)
+                            X_Pressed = false;
 
                         if (Control.Buttons.A == ButtonState.Pressed)
                         {

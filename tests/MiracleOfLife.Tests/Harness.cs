@@ -1,0 +1,100 @@
+using System;
+using System.Reflection;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using Miracle_Of_Life;
+using Xunit;
+using Button = VirtualPad.Button;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MiracleOfLife.Tests
+{
+    // One Game1 run frame by frame as the program runs it, with a VirtualPad as player one's
+    // controller; Game1's own fields are read and set by reflection.
+    sealed class Harness : IDisposable
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        public readonly Game1 Game = new Game1();
+        public readonly object Platform;
+        public VirtualPad Pad;
+        readonly MethodInfo pump;
+
+        public Harness()
+        {
+            Guide.IsTrialMode = true;
+            Gamer.SignedInGamers[PlayerIndex.One] = null;
+            Game.IsFixedTimeStep = false;
+            Game.InactiveSleepTime = TimeSpan.Zero;
+            Platform = Field(Game, "Platform");
+            pump = Platform.GetType().GetMethod("SdlRunLoop", Any);
+            Pad = new VirtualPad();
+        }
+
+        public static object Field(object owner, string name)
+        {
+            return owner.GetType().GetField(name, Any).GetValue(owner);
+        }
+
+        public T Get<T>(string name) { return (T)Field(Game, name); }
+
+        public void Set(string name, object value) { typeof(Game1).GetField(name, Any).SetValue(Game, value); }
+
+        public state State { get { return Get<state>("State"); } }
+
+        // Pumps SDL's events, as the program's run loop does, then runs one frame.
+        public void Frame(int count = 1)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                pump.Invoke(Platform, null);
+                Game.RunOneFrame();
+            }
+        }
+
+        public void Until(Func<bool> done, int most = 600)
+        {
+            for (int i = 0; !done(); i++)
+            {
+                Assert.True(i < most, "the game did not get there in " + most + " frames");
+                Frame();
+            }
+        }
+
+        public void Press(params Button[] buttons) { Hold(0, 0, buttons); }
+
+        public void Hold(float x, float y, params Button[] buttons)
+        {
+            foreach (Button button in buttons)
+                Pad.Press(button);
+            Pad.Stick(x, y);
+            Frame(3);
+            Pad.ReleaseAll();
+            Frame(3);
+        }
+
+        public void Settle() { Until(() => Get<int>("Fade") == 0 && Get<int>("Fade_Target") == 0); }
+
+        public void ToTitle() { Until(() => State == state.Title && Get<int>("Fade") == 0, 400); }
+
+        public void ToMenu()
+        {
+            ToTitle();
+            Press(Button.Start);
+        }
+
+        public void ToPlay()
+        {
+            ToMenu();
+            Press(Button.A);
+            Until(() => State == state.Play);
+            Settle();
+        }
+
+        public void Dispose()
+        {
+            Pad?.Dispose();
+            Game.Dispose();
+        }
+    }
+}
