@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
 using Miracle_Of_Life;
 using Xunit;
@@ -22,6 +23,10 @@ namespace MiracleOfLife.Tests
 
         public Harness()
         {
+            // Disposing a Game shuts OpenAL down but leaves SoundEffect's state at Initialized, so
+            // the next Game would find no OpenAL context; set it back so the next Game starts it.
+            FieldInfo sound = typeof(SoundEffect).GetField("_systemState", BindingFlags.Static | BindingFlags.NonPublic);
+            sound.SetValue(null, Enum.ToObject(sound.FieldType, 0));
             Guide.IsTrialMode = true;
             Gamer.SignedInGamers[PlayerIndex.One] = null;
             Game.IsFixedTimeStep = false;
