@@ -1809,7 +1809,7 @@ namespace Miracle_Of_Life
                     else
                     {
                         // Level + 2 is the next level as a one-based number.
-                        spriteBatch.DrawString(Font2, "LEVEL " + (Level + 2).ToString(), new Vector2(1280 + 640 - Lead_Out, 360), Color.White, 0, new Vector2(Font2.MeasureString("LEVEL " + (Level + 1).ToString()).X / 2, Font2.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
+                        spriteBatch.DrawString(Font2, "LEVEL " + (Level + 2).ToString(), new Vector2(1280 + 640 - Lead_Out, 360), Color.White, 0, new Vector2(Font2.MeasureString("LEVEL " + (Level + 2).ToString()).X / 2, Font2.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
                     }
                 }
             }

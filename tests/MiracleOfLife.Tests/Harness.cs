@@ -88,12 +88,34 @@ namespace MiracleOfLife.Tests
             Press(Button.Start);
         }
 
-        public void ToPlay()
+        public ship Ship { get { return Get<ship>("Ship"); } }
+
+        public float ShipOnScreen { get { return Ship.Position.X + Get<float>("X"); } }
+
+        // Level is what a continue would start; the title sets it back to 0 before the menu.
+        public void ToPlay(int level = 0)
         {
             ToMenu();
+            Set("Level", level);
             Press(Button.A);
             Until(() => State == state.Play);
             Settle();
+        }
+
+        // Skips the start delay and the slide-in.
+        public void SkipLeadIn()
+        {
+            Set("Delay", 0);
+            Set("Lead_In", 0f);
+        }
+
+        // Scrolls the level to its last screen, as play would, with the ship where it is on screen.
+        public void ScrollToEnd()
+        {
+            SkipLeadIn();
+            float screen = ShipOnScreen;
+            Set("X", -63900f);
+            Ship.Position.X = screen + 63900f;
         }
 
         public void Dispose()
