@@ -66,6 +66,9 @@ namespace MiracleOfLife.Tests
             h.Hold(1, 0);
             h.Until(() => covers.Move_Duration == 0);
             Assert.Equal(21, covers.Image);
+            h.Press(Button.DPadLeft);
+            h.Until(() => covers.Move_Duration == 0);
+            Assert.Equal(20, covers.Image);
             covers.Image = 37;
             h.Press(Button.DPadRight);
             h.Until(() => covers.Move_Duration == 0);
