@@ -17,7 +17,7 @@ namespace MiracleOfLife.Tests
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         public readonly Game1 Game = new Game1();
-        public readonly object Platform;
+        readonly object platform;
         public VirtualPad Pad;
         readonly MethodInfo pump;
 
@@ -31,8 +31,8 @@ namespace MiracleOfLife.Tests
             Gamer.SignedInGamers[PlayerIndex.One] = null;
             Game.IsFixedTimeStep = false;
             Game.InactiveSleepTime = TimeSpan.Zero;
-            Platform = Field(Game, "Platform");
-            pump = Platform.GetType().GetMethod("SdlRunLoop", Any);
+            platform = Field(Game, "Platform");
+            pump = platform.GetType().GetMethod("SdlRunLoop", Any);
             Pad = new VirtualPad();
         }
 
@@ -52,7 +52,7 @@ namespace MiracleOfLife.Tests
         {
             for (int i = 0; i < count; i++)
             {
-                pump.Invoke(Platform, null);
+                pump.Invoke(platform, null);
                 Game.RunOneFrame();
             }
         }

@@ -68,7 +68,7 @@ namespace MiracleOfLife.Tests
                 Assert.Equal(continues, h.Get<int>("Continues"));
                 Assert.Equal(MediaState.Paused, (MediaState)player.State);
                 h.Press(Button.A);
-                h.Until(() => h.Get<int>("Fade") == 0 && h.Get<int>("Fade_Target") == 0);
+                h.Settle();
                 if (continues > 0)
                 {
                     Assert.Equal(state.Play, h.State);
