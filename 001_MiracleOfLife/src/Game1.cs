@@ -2115,18 +2115,21 @@ namespace Miracle_Of_Life
                 // file.
                 if (container.FileExists(filename))
                     container.DeleteFile(filename);
-                Stream stream = container.CreateFile(filename);
-                XmlSerializer xmlserializer = new XmlSerializer(typeof(SaveGameData));
+                using (container)
+                using (Stream stream = container.CreateFile(filename))
+                {
+                    XmlSerializer xmlserializer = new XmlSerializer(typeof(SaveGameData));
 
-                Save_Set();
+                    Save_Set();
 
-                xmlserializer.Serialize(stream, savegamedata);
-                stream.Close();
-                container.Dispose();
+                    xmlserializer.Serialize(stream, savegamedata);
+                }
             }
             catch
             {
-
+                List<string> buttons = new List<string>();
+                buttons.Add("Ok");
+                Error_Call((PlayerIndex)Primary_Pad, "Save Failed", "Your highscores could not be saved to the Storage Device", buttons, MessageBoxIcon.Warning);
             }
         }
         void LoadData() //Load File
@@ -2158,11 +2161,11 @@ namespace Miracle_Of_Life
                         Stream stream;
 
                         // When there is no save yet, a default table is created and a save is
-                        // queued to write it. The empty file opened here is never written or
-                        // closed.
+                        // queued to write it. The empty file created here is closed at once.
                         if (!Storage_Container.FileExists(filename))
                         {
                             stream = Storage_Container.CreateFile(filename);
+                            stream.Close();
                             Create_Set();
                             SaveGameRequested = 30;
                             Storage_Container.Dispose();
@@ -2170,14 +2173,14 @@ namespace Miracle_Of_Life
                             return;
                         }
 
-                        Stream fin = Storage_Container.OpenFile(filename, FileMode.Open);
-                        XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
-                        savegamedata = (SaveGameData)serializer.Deserialize(fin);
+                        using (Storage_Container)
+                        using (Stream fin = Storage_Container.OpenFile(filename, FileMode.Open))
+                        {
+                            XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
+                            savegamedata = (SaveGameData)serializer.Deserialize(fin);
 
-                        Load_Set();
-
-                        fin.Close();
-                        Storage_Container.Dispose();
+                            Load_Set();
+                        }
                         DataLoaded = true;
                     }
                 }

@@ -1,5 +1,6 @@
 namespace Miracle_Of_Life
 {
+    #if !(WINDOWS || XBOX)
     static class Program
     {
         static void Main(string[] args)
@@ -11,4 +12,5 @@ namespace Miracle_Of_Life
             }
         }
     }
+    #endif
 }

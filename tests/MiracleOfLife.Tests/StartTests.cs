@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Reflection;
 using Microsoft.Xna.Framework.Graphics;
 using Miracle_Of_Life;
@@ -27,6 +29,20 @@ namespace MiracleOfLife.Tests
                 if (value is Texture2D[] textures)
                     Assert.All(textures, Assert.NotNull);
             }
+        }
+
+        [Fact]
+        public void Builds_with_one_entry_point_for_the_Windows_and_Xbox_targets()
+        {
+            string root = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../.."));
+            string output = Path.Combine(Path.GetTempPath(), "MiracleOfLife.WINDOWS") + "/";
+            ProcessStartInfo start = new ProcessStartInfo("dotnet", "build 001_MiracleOfLife --no-restore -p:DefineConstants=WINDOWS -p:IntermediateOutputPath=" + output + "obj/ -o " + output + "bin");
+            start.WorkingDirectory = root;
+            start.RedirectStandardOutput = true;
+            using Process build = Process.Start(start);
+            string log = build.StandardOutput.ReadToEnd();
+            build.WaitForExit();
+            Assert.True(build.ExitCode == 0, log);
         }
     }
 }
