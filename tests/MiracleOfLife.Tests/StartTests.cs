@@ -36,7 +36,7 @@ namespace MiracleOfLife.Tests
         {
             string root = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../.."));
             string output = Path.Combine(Path.GetTempPath(), "MiracleOfLife.WINDOWS") + "/";
-            ProcessStartInfo start = new ProcessStartInfo("dotnet", "build 001_MiracleOfLife --no-restore -p:DefineConstants=WINDOWS -p:IntermediateOutputPath=" + output + "obj/ -o " + output + "bin");
+            ProcessStartInfo start = new ProcessStartInfo("dotnet", "build MiracleOfLife --no-restore -p:DefineConstants=WINDOWS -p:IntermediateOutputPath=" + output + "obj/ -o " + output + "bin");
             start.WorkingDirectory = root;
             start.RedirectStandardOutput = true;
             using Process build = Process.Start(start);
