@@ -13,13 +13,13 @@ namespace Miracle_Of_Life
         /// </summary>
         public static float GetAngle(Vector2 Vector)
         {
-            return (float)Math.Atan2((double)Vector.X, (double)(-Vector.Y));
+            return (float)Math.Atan2(Vector.X, -Vector.Y);
         }
 
         public static Vector2 GetVector(float Angle)
         {
             // Inverse of GetAngle: angle 0 yields (0, -1), pointing up the screen.
-            return new Vector2((float)Math.Sin((double)Angle), -(float)Math.Cos((double)Angle));
+            return new Vector2((float)Math.Sin(Angle), -(float)Math.Cos(Angle));
         }
 
         public static Vector2 PointTo(Vector2 Source, Vector2 Target)
@@ -44,8 +44,7 @@ namespace Miracle_Of_Life
         public static float Lerp(float a, float b)
         {
             // A random blend factor in [0, 1) picks a value from a up to but never reaching b.
-            float Get_A_Lerp_B = (float)(randomize.NextDouble());
-            return MathHelper.Lerp(a, b, (float)(Get_A_Lerp_B));
+            return MathHelper.Lerp(a, b, (float)randomize.NextDouble());
         }
 
         /// <summary>
@@ -73,12 +72,12 @@ namespace Miracle_Of_Life
         public static Color Color_Pastel()
         {
             // Channels stay in 128..255, keeping colours light.
-            return new Color((Byte)randomize.Next(128, 256), (Byte)randomize.Next(128, 256), (Byte)randomize.Next(128, 256));
+            return new Color(randomize.Next(128, 256), randomize.Next(128, 256), randomize.Next(128, 256));
         }
 
         public static Color Color_All()
         {
-            return new Color((Byte)randomize.Next(0, 256), (Byte)randomize.Next(0, 256), (Byte)randomize.Next(0, 256));
+            return new Color(randomize.Next(0, 256), randomize.Next(0, 256), randomize.Next(0, 256));
         }
     }
 }
