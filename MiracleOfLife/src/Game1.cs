@@ -334,7 +334,7 @@ namespace Miracle_Of_Life
             FadeScreen();
 
             if (Fade > 0)
-                spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0) * MathHelper.Lerp(0, 1, (float)Fade / (float)Fade_Speed));
+                spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), Color.Black * MathHelper.Lerp(0, 1, (float)Fade / Fade_Speed));
             spriteBatch.End();
 
             base.Draw(gameTime);
@@ -546,12 +546,11 @@ namespace Miracle_Of_Life
                                                 }
                                                 else
                                                 {
-                                                    int Player = Primary_Pad;
                                                     string title = "MESSAGE FOR PLAYER " + (Primary_Pad + 1).ToString();
                                                     string text = "A signed in gamer profile is required to unlock the full game.  A LIVE profile is also required.  There are no profiles currently signed in, or the profile is not signed in to LIVE.";
                                                     List<string> buttons = new List<string>();
                                                     buttons.Add("Ok");
-                                                    Error_Call((PlayerIndex)Player, title, text, buttons, MessageBoxIcon.Alert);
+                                                    Error_Call((PlayerIndex)Primary_Pad, title, text, buttons, MessageBoxIcon.Alert);
                                                 }
                                             }
                                             X_Pressed = true;
@@ -632,12 +631,11 @@ namespace Miracle_Of_Life
                                                         }
                                                         else
                                                         {
-                                                            int Player = Primary_Pad;
                                                             string title = "MESSAGE FOR PLAYER " + (Primary_Pad + 1).ToString();
                                                             string text = "A signed in gamer profile is required to unlock the full game.  A LIVE profile is also required.  There are no profiles currently signed in, or the profile is not signed in to LIVE.";
                                                             List<string> buttons = new List<string>();
                                                             buttons.Add("Ok");
-                                                            Error_Call((PlayerIndex)Player, title, text, buttons, MessageBoxIcon.Alert);
+                                                            Error_Call((PlayerIndex)Primary_Pad, title, text, buttons, MessageBoxIcon.Alert);
                                                         }
                                                     }
                                         MySoundBank.PlayCue("click");
@@ -683,7 +681,7 @@ namespace Miracle_Of_Life
         {
             SDG.Image = image_covers.Length / 2;
             SDG.Width = 1152 / image_covers.Length;
-            SDG.Scale = (float)SDG.Width / 1280;
+            SDG.Scale = SDG.Width / 1280;
         }
         void SDG_Nav()
         {
@@ -964,12 +962,11 @@ namespace Miracle_Of_Life
                                 }
                                 else
                                 {
-                                    int Player = Primary_Pad;
                                     string title = "MESSAGE FOR PLAYER " + (Primary_Pad + 1).ToString();
                                     string text = "A signed in gamer profile is required to unlock the full game.  A LIVE profile is also required.  There are no profiles currently signed in, or the profile is not signed in to LIVE.";
                                     List<string> buttons = new List<string>();
                                     buttons.Add("Ok");
-                                    Error_Call((PlayerIndex)Player, title, text, buttons, MessageBoxIcon.Alert);
+                                    Error_Call((PlayerIndex)Primary_Pad, title, text, buttons, MessageBoxIcon.Alert);
                                 }
                                 MySoundBank.PlayCue("click");
                                 A_Pressed = true;
@@ -1337,12 +1334,11 @@ namespace Miracle_Of_Life
             // navigation block while Error.Show is set.
             if (!Control.IsConnected)
             {
-                int Player = Primary_Pad;
                 string title = "GAMEPAD " + (Primary_Pad + 1).ToString() + " DISCONNECTED";
                 string text = "Your Xbox 360 Gamepad has become disconnected!";
                 List<string> buttons = new List<string>();
                 buttons.Add("Ok");
-                Error_Call((PlayerIndex)Player, title, text, buttons, MessageBoxIcon.Alert);
+                Error_Call((PlayerIndex)Primary_Pad, title, text, buttons, MessageBoxIcon.Alert);
             }
             if (!Pause)
             {
@@ -1499,13 +1495,12 @@ namespace Miracle_Of_Life
             {
                 if (!Back_Pressed)
                 {
-                    int Player = Primary_Pad;
                     string title = "WARNING";
                     string text = "QUIT GAME?";
                     List<string> buttons = new List<string>();
                     buttons.Add("Keep Playing");
                     buttons.Add("Return To Title Screen");
-                    Error_Call((PlayerIndex)Player, title, text, buttons, MessageBoxIcon.Warning);
+                    Error_Call((PlayerIndex)Primary_Pad, title, text, buttons, MessageBoxIcon.Warning);
                     MySoundBank.PlayCue("click");
                     Back_Pressed = true;
                 }
@@ -1650,7 +1645,7 @@ namespace Miracle_Of_Life
         {
             int start = 300;
             int bottom = 154;
-            spriteBatch.Draw(image_sdg_back, Vector2.Zero, new Color(255, 255, 255, 255));
+            spriteBatch.Draw(image_sdg_back, Vector2.Zero, Color.White);
             spriteBatch.Draw(image_sdg_coin, new Vector2(640, 467), null, Color.White, MathHelper.ToRadians(Coin), new Vector2(image_sdg_coin.Width / 2, image_sdg_coin.Height / 2), 1, SpriteEffects.None, 0);
             spriteBatch.Draw(image_sdg_logo, new Vector2(640, 467), null, Color.White, 0, new Vector2(image_sdg_logo.Width / 2, image_sdg_logo.Height / 2), 1, SpriteEffects.None, 0);
 
@@ -1668,13 +1663,13 @@ namespace Miracle_Of_Life
                 if (SDG.Move_Duration > 0)
                 {
                     if (i == SDG.Image)
-                        spriteBatch.Draw(image_covers[i], new Vector2(640 + i * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount, start), null, Color.White, 0, new Vector2(image_covers[i].Width / 2, image_covers[i].Height / 2), MathHelper.Lerp(0.25f - 0.0001f * Math.Abs(640 + i * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount - 640), 0.3f, (float)SDG.Move_Duration / (float)SDG.Duration_Max), SpriteEffects.None, 0);
+                        spriteBatch.Draw(image_covers[i], new Vector2(640 + i * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount, start), null, Color.White, 0, new Vector2(image_covers[i].Width / 2, image_covers[i].Height / 2), MathHelper.Lerp(0.25f - 0.0001f * Math.Abs(640 + i * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount - 640), 0.3f, (float)SDG.Move_Duration / SDG.Duration_Max), SpriteEffects.None, 0);
                     else
                         if (SDG.Move_Amount < 0 && i == SDG.Image + 1)
-                            spriteBatch.Draw(image_covers[i], new Vector2(640 + i * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount, start), null, Color.White, 0, new Vector2(image_covers[i].Width / 2, image_covers[i].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + i * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount - 640), (float)SDG.Move_Duration / (float)SDG.Duration_Max), SpriteEffects.None, 0);
+                            spriteBatch.Draw(image_covers[i], new Vector2(640 + i * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount, start), null, Color.White, 0, new Vector2(image_covers[i].Width / 2, image_covers[i].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + i * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount - 640), (float)SDG.Move_Duration / SDG.Duration_Max), SpriteEffects.None, 0);
                         else
                             if (SDG.Move_Amount > 0 && i == SDG.Image - 1)
-                                spriteBatch.Draw(image_covers[i], new Vector2(640 + i * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount, start), null, Color.White, 0, new Vector2(image_covers[i].Width / 2, image_covers[i].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + i * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount - 640), (float)SDG.Move_Duration / (float)SDG.Duration_Max), SpriteEffects.None, 0);
+                                spriteBatch.Draw(image_covers[i], new Vector2(640 + i * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount, start), null, Color.White, 0, new Vector2(image_covers[i].Width / 2, image_covers[i].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + i * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount - 640), (float)SDG.Move_Duration / SDG.Duration_Max), SpriteEffects.None, 0);
                             else
                                 spriteBatch.Draw(image_covers[i], new Vector2(640 + i * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount, start), null, Color.White, 0, new Vector2(image_covers[i].Width / 2, image_covers[i].Height / 2), 0.25f - 0.0001f * Math.Abs(640 + i * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount - 640), SpriteEffects.None, 0);
                 }
@@ -1701,7 +1696,7 @@ namespace Miracle_Of_Life
                 if (Neighbor_Image > image_covers.Length - 1)
                     Neighbor_Image = 0;
 
-                spriteBatch.Draw(image_covers[Neighbor_Image], new Vector2(640 + Neighbor_Image * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount, start), null, Color.White, 0, new Vector2(image_covers[Neighbor_Image].Width / 2, image_covers[Neighbor_Image].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + Neighbor_Image * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount - 640), (float)SDG.Move_Duration / (float)SDG.Duration_Max), SpriteEffects.None, 0);
+                spriteBatch.Draw(image_covers[Neighbor_Image], new Vector2(640 + Neighbor_Image * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount, start), null, Color.White, 0, new Vector2(image_covers[Neighbor_Image].Width / 2, image_covers[Neighbor_Image].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + Neighbor_Image * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount - 640), (float)SDG.Move_Duration / SDG.Duration_Max), SpriteEffects.None, 0);
             }
 
             for (int i = 0; i < image_covers.Length; i++)
@@ -1719,7 +1714,7 @@ namespace Miracle_Of_Life
             // Zoom_Timer / Zoom_Timer_Max is used as the lerp amount. The result depends on the
             // declared types of those two fields.
             if (SDG.Zoom_Timer > 0)
-                spriteBatch.Draw(image_covers[SDG.Image], Vector2.Lerp(new Vector2(640, 300), new Vector2(640, 360), SDG.Zoom_Timer / SDG.Zoom_Timer_Max), null, Color.White, 0, new Vector2(image_covers[SDG.Image].Width / 2, image_covers[SDG.Image].Height / 2), MathHelper.Lerp(0.3f, 1, SDG.Zoom_Timer / SDG.Zoom_Timer_Max), SpriteEffects.None, 0);
+                spriteBatch.Draw(image_covers[SDG.Image], Vector2.Lerp(new Vector2(640, start), new Vector2(640, 360), SDG.Zoom_Timer / SDG.Zoom_Timer_Max), null, Color.White, 0, new Vector2(image_covers[SDG.Image].Width / 2, image_covers[SDG.Image].Height / 2), MathHelper.Lerp(0.3f, 1, SDG.Zoom_Timer / SDG.Zoom_Timer_Max), SpriteEffects.None, 0);
         }
 
         #endregion
@@ -1855,9 +1850,9 @@ namespace Miracle_Of_Life
         }
         void Highscores_Draw()
         {
-            spriteBatch.DrawString(Font, "NAME", new Vector2(540, 213), new Color(128, 0, 0), 0, new Vector2(Font.MeasureString("NAME").X, Font.MeasureString("0").Y / 2), 0.6f, SpriteEffects.None, 0);
-            spriteBatch.DrawString(Font, "SCORE", new Vector2(640, 213), new Color(128, 0, 0), 0, new Vector2(Font.MeasureString("SCORE").X / 2, Font.MeasureString("0").Y / 2), 0.6f, SpriteEffects.None, 0);
-            spriteBatch.DrawString(Font, "CHAIN", new Vector2(740, 213), new Color(128, 0, 0), 0, new Vector2(0, Font.MeasureString("0").Y / 2), 0.6f, SpriteEffects.None, 0);
+            spriteBatch.DrawString(Font, "NAME", new Vector2(540, 213), Color.Maroon, 0, new Vector2(Font.MeasureString("NAME").X, Font.MeasureString("0").Y / 2), 0.6f, SpriteEffects.None, 0);
+            spriteBatch.DrawString(Font, "SCORE", new Vector2(640, 213), Color.Maroon, 0, new Vector2(Font.MeasureString("SCORE").X / 2, Font.MeasureString("0").Y / 2), 0.6f, SpriteEffects.None, 0);
+            spriteBatch.DrawString(Font, "CHAIN", new Vector2(740, 213), Color.Maroon, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 0.6f, SpriteEffects.None, 0);
             for (int i = 0; i < Highscore.Score.Length; i++)
             {
                 spriteBatch.DrawString(Font, Highscore.Score[i].Name, new Vector2(540, i * 42 + 255), Color.White, 0, new Vector2(Font.MeasureString(Highscore.Score[i].Name).X, Font.MeasureString("0").Y / 2), Highscore.Scale[i], SpriteEffects.None, 0);
@@ -2191,30 +2186,27 @@ namespace Miracle_Of_Life
                 // Container_Result means the selector was cancelled or failed.
                 if (Container_Result == null)
                 {
-                    int Player = Primary_Pad;
                     string title = "Load Cancelled";
                     string text = "A Storage Device is required to play this game";
                     List<string> buttons = new List<string>();
                     buttons.Add("Ok");
-                    Error_Call((PlayerIndex)Player, title, text, buttons, MessageBoxIcon.Warning);
+                    Error_Call((PlayerIndex)Primary_Pad, title, text, buttons, MessageBoxIcon.Warning);
                 }
                 else if (Storage_Container == null)
                 {
-                    int Player = Primary_Pad;
                     string title = "Load Interrupted";
                     string text = "The Storage Device was removed while loading";
                     List<string> buttons = new List<string>();
                     buttons.Add("Ok");
-                    Error_Call((PlayerIndex)Player, title, text, buttons, MessageBoxIcon.Warning);
+                    Error_Call((PlayerIndex)Primary_Pad, title, text, buttons, MessageBoxIcon.Warning);
                 }
                 else
                 {
-                    int Player = Primary_Pad;
                     string title = "Save Corrupt";
                     string text = "Your SAVE file may have become corrupted.  Return to the Dashboard and delete " + File_Name + " from your Storage Device";
                     List<string> buttons = new List<string>();
                     buttons.Add("Ok");
-                    Error_Call((PlayerIndex)Player, title, text, buttons, MessageBoxIcon.Warning);
+                    Error_Call((PlayerIndex)Primary_Pad, title, text, buttons, MessageBoxIcon.Warning);
                 }
                 // Every load failure sends the player back to the press-start screen.
                 Press_Start = true;
@@ -2265,12 +2257,11 @@ namespace Miracle_Of_Life
                     FadeTo(state.Title);
                     if (Gamer.SignedInGamers[(PlayerIndex)Primary_Pad] != null && Gamer.SignedInGamers[(PlayerIndex)Primary_Pad].IsGuest)
                     {
-                        int Player = Primary_Pad;
                         string title = "Guest Profile";
                         string text = "This game cannot be played using a GUEST profile.";
                         List<string> buttons = new List<string>();
                         buttons.Add("Ok");
-                        Error_Call((PlayerIndex)Player, title, text, buttons, MessageBoxIcon.Warning);
+                        Error_Call((PlayerIndex)Primary_Pad, title, text, buttons, MessageBoxIcon.Warning);
                     }
                     else
                         Guide.ShowSignIn(1, false);
